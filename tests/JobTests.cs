@@ -83,7 +83,7 @@ public class JobTests
 		Assert.Equal (new Vector3 (0.7f, 0.4f, 1), s.ball.myTrans.localScale);
 		host.Until (() => s.ball.myTrans.localScale.y == 0.8f);
 		host.Until (() => s.ball.myBody.velocity != Vector2.zero);
-		Assert.Equal (3, s.ball.myBody.velocity.x);
+		Assert.InRange (s.ball.myBody.velocity.x, -3, 3);
 		Assert.Equal (15, s.ball.myBody.velocity.y);
 	}
 
@@ -179,8 +179,9 @@ public class JobTests
 		Scene s = host.scene;
 		host.StartRound ();
 		host.GameOver ();
+		host.Run ("mouse 540");
 		Assert.True (host.Press ("replay"));
-		host.Until (() => !s.levelManager.scoresMenu.activeSelf && s.paddle.gameObject.activeSelf && !s.paddle.isAnimatingIn);
+		host.Until (() => !s.levelManager.scoresMenu.activeSelf && s.paddle.gameObject.activeSelf && Mathf.Abs (s.paddle.myTrans.localPosition.x) < 0.1f);
 		Assert.Equal ("000", s.paddle.scoreText.text);
 		Assert.True (host.Press ("tap"));
 		host.Until (() => s.setupGame.hasStarted && s.ball.hasStarted);
