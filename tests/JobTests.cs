@@ -22,7 +22,7 @@ public class JobTests
 		Assert.Same (lm.musicSprite, lm.musicTopper.sprite);
 		host.Until (() => lm.starstruckText.color.a == 1 && host.scene.earth.myTrans.localScale.x == 0.55f);
 		Assert.Equal (new Vector3 (0, -1.2f, 0), host.scene.earth.myTrans.position);
-		Assert.InRange (host.scene.play.transform.localPosition.magnitude, 0, 0.2f);
+		Assert.InRange (Vector3.SqrMagnitude (host.scene.play.transform.localPosition), 0, 0.04f);
 	}
 
 	[Fact]

@@ -48,7 +48,7 @@ namespace GooglePlayGames
 			defaultBoard = board;
 		}
 
-		public ILocalUser localUser {
+		internal ILocalUser localUser {
 			get { return user; }
 		}
 

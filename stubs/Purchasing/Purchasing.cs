@@ -10,19 +10,16 @@ namespace UnityEngine.Purchasing
 {
 	public enum ProductType
 	{
-		Consumable,
 		NonConsumable
 	}
 
 	public enum InitializationFailureReason
 	{
-		PurchasingUnavailable
 	}
 
 	public enum PurchaseProcessingResult
 	{
-		Complete,
-		Pending
+		Complete
 	}
 
 	public enum PurchaseFailureReason

@@ -1,7 +1,5 @@
 // Stand-in for Unity's Color (floats 0..1) and Color32 (bytes), which convert into each other.
 
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Color
@@ -33,11 +31,6 @@ namespace UnityEngine
 		static byte Byte (float f)
 		{
 			return (byte)System.Math.Round (Mathf.Clamp01 (f) * 255);
-		}
-
-		public override string ToString ()
-		{
-			return string.Format (CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 		}
 	}
 

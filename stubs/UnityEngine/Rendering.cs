@@ -7,7 +7,7 @@ namespace UnityEngine
 	// A blank placeholder sprite with a size in world units.
 	public class Sprite : Object
 	{
-		public Vector2 size;
+		internal Vector2 size;
 
 		public Sprite (string name, float width, float height)
 		{
@@ -33,7 +33,7 @@ namespace UnityEngine
 			get {
 				Vector3 scale = transform.lossyScale;
 				Vector2 size = sprite == null ? Vector2.zero : sprite.size;
-				return new Bounds (transform.position, new Vector3 (Mathf.Abs (size.x * scale.x), Mathf.Abs (size.y * scale.y), 0));
+				return new Bounds (new Vector3 (Mathf.Abs (size.x * scale.x), Mathf.Abs (size.y * scale.y), 0));
 			}
 		}
 	}

@@ -49,7 +49,7 @@ namespace TMPro
 				string[] lines = plain.Split ('\n');
 				foreach (string line in lines)
 					longest = System.Math.Max (longest, line.Length);
-				return new Bounds (Vector3.zero, new Vector3 (longest * 20, lines.Length * 40, 0));
+				return new Bounds (new Vector3 (longest * 20, lines.Length * 40, 0));
 			}
 		}
 	}
