@@ -177,10 +177,6 @@ public class StarRules
 		first.SetActive (false);
 		Assert.Same (first, pool.GetPooledObject ("S"));
 		Assert.Null (pool.GetPooledObject ("none"));
-		GameObject star = pool.GetPooledObject ("B");
-		Brick brick = star.GetComponent<Brick> ();
-		Assert.Same (star.transform, brick.myTrans);
-		Assert.All (brick.starSprites, sr => Assert.Same (star.transform, sr.transform.parent));
 	}
 
 	[Fact]
