@@ -112,9 +112,12 @@ public class Host
 		if (words.Length == 0)
 			return "";
 		string note = null;
+		float number = 0;
+		bool numbered = words.Length > 1 && float.TryParse (words [1], NumberStyles.Float, CultureInfo.InvariantCulture, out number);
+		int star = 0;
 		switch (words [0]) {
-		case "frames":
-			Frames (words.Length > 1 ? int.Parse (words [1], CultureInfo.InvariantCulture) : 1);
+		case "frames" when numbered:
+			Frames ((int)number);
 			break;
 		case "press":
 			if (words.Length < 2 || !buttons.ContainsKey (words [1]))
@@ -122,19 +125,19 @@ public class Host
 			else if (!Press (words [1]))
 				note = words [1] + " is not interactable now";
 			break;
-		case "mouse":
+		case "mouse" when numbered:
 			Input.touchSupported = false;
-			Input.mousePosition = new Vector3 (float.Parse (words [1], CultureInfo.InvariantCulture), 0, 0);
+			Input.mousePosition = new Vector3 (number, 0, 0);
 			break;
-		case "touch":
+		case "touch" when numbered:
 			Input.touchSupported = true;
-			Input.touches = new[] { new Touch { position = new Vector2 (float.Parse (words [1], CultureInfo.InvariantCulture), 0) } };
+			Input.touches = new[] { new Touch { position = new Vector2 (number, 0) } };
 			break;
 		case "untouch":
 			Input.touches = new Touch[0];
 			break;
-		case "hit":
-			if (words.Length < 2 || !Hit (words [1], words.Length > 2 ? int.Parse (words [2], CultureInfo.InvariantCulture) : 0))
+		case "hit" when words.Length < 3 || int.TryParse (words [2], NumberStyles.Integer, CultureInfo.InvariantCulture, out star):
+			if (words.Length < 2 || !Hit (words [1], star))
 				note = "no collision";
 			break;
 		case "pause":
@@ -212,7 +215,7 @@ public class Host
 			+ (s.ball.gameObject.activeInHierarchy ? "   asteroid: at " + s.ball.myTrans.position + " velocity " + s.ball.myBody.velocity : "")
 			+ "   round: " + (s.setupGame.hasStarted ? "running" : "not running"));
 		var planets = new List<string> ();
-		foreach (var t in new[] { s.play.transform, s.more.transform, s.leaderboard.transform, s.audio.transform, s.music.transform, s.restore.transform, s.levelManager.gameOverPlanets.transform })
+		foreach (var t in new[] { lm.moonController.myTrans, s.earth.optionsMoon, s.earth.leaderboardMoon, s.audio.transform, s.music.transform, s.restore.transform, lm.gameOverPlanets.transform })
 			if (t.gameObject.activeInHierarchy)
 				planets.Add (t.gameObject.name + " " + t.position);
 		o.AppendLine ("planets: " + string.Join ("  ", planets));

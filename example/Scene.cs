@@ -278,11 +278,9 @@ public class Scene
 		moon.playSprite = new Sprite ("Play", 0.6f, 0.6f);
 		moon.backSprite = new Sprite ("Back", 0.6f, 0.6f);
 		moon.darkColor = new Color (0.45f, 0.45f, 0.55f, 1);
-		s.play = ButtonOn (moonObj);
 
 		var optionsMoon = SpriteObj ("OptionsPlanet", w, 1f).gameObject;
 		var marsController = Mars (optionsMoon, -5f, -4.4f);
-		s.more = ButtonOn (optionsMoon);
 		var leaderboardMoon = SpriteObj ("LeaderboardPlanet", w, 1f).gameObject;
 		var gameCenter = leaderboardMoon.AddComponent<GameCenterPlanetsController> ();
 		gameCenter.myTrans = leaderboardMoon.transform;
@@ -292,7 +290,6 @@ public class Scene
 		gameCenter.myTrail = gameCenter.purplePlanet.gameObject.AddComponent<TrailRenderer> ();
 		gameCenter.purpleColor1 = new Color (0.8f, 0.6f, 1, 1);
 		gameCenter.purpleColor2 = new Color (0.4f, 0.3f, 0.6f, 1);
-		s.leaderboard = ButtonOn (leaderboardMoon);
 
 		var audioMoon = SpriteObj ("AudioMoon", w, 1f).gameObject;
 		var audioMars = Mars (audioMoon, 4.75f, 4.6f);
@@ -343,9 +340,13 @@ public class Scene
 
 		// The canvas: menus, texts and buttons.
 		var titleText = UI ("Title", c, 0, 500);
-		var starstruck = Text ("TitleText", titleText.transform, "", 0);
+		var titleLine = Text ("TitleText", titleText.transform, "", 0);
 		var instruction = Text ("InstructionText", titleText.transform, "", 0);
+		// The start menu's buttons over the moon and the planets: closing the menu takes them away.
 		var startMenu = UI ("StartMenu", c);
+		s.play = ButtonOn (UI ("PlayButton", startMenu.transform));
+		s.more = ButtonOn (UI ("OptionsButton", startMenu.transform));
+		s.leaderboard = ButtonOn (UI ("LeaderboardButton", startMenu.transform));
 		var gameMenu = UI ("GameMenu", c);
 		var inGameScore = UI ("InGameScore", gameMenu.transform, -160, 53);
 		var inGameScoreText = Text ("ScoreText", inGameScore.transform, "000");
@@ -424,7 +425,7 @@ public class Scene
 		lm.inGameScore = (RectTransform)inGameScore.transform;
 		lm.earthUIController = earth;
 		lm.titleText = titleText;
-		lm.starstruckText = starstruck;
+		lm.starstruckText = titleLine;
 		lm.instructionText = instruction;
 		lm.earthSprite = earthSprite;
 		lm.liveStars = spawner.transform;

@@ -14,7 +14,7 @@ public class JobTests
 		Host host = Play.Launch (culture: "de-DE");
 		LevelManager lm = host.scene.levelManager;
 		host.ToMenu ();
-		Assert.Equal ("Sterne", lm.starstruckText.text);
+		Assert.Equal ("Verbinde die Sterne\n<i>Beschütze die Erde</i>", lm.instructionText.text);
 		Assert.Equal ("2,29 €", lm.text199.text);
 		Assert.Equal ("5,49 €", lm.text499.text);
 		Assert.Equal ("00", lm.highScoreText.text);
@@ -22,7 +22,7 @@ public class JobTests
 		Assert.Same (lm.musicSprite, lm.musicTopper.sprite);
 		host.Until (() => lm.starstruckText.color.a == 1 && host.scene.earth.myTrans.localScale.x == 0.55f);
 		Assert.Equal (new Vector3 (0, -1.2f, 0), host.scene.earth.myTrans.position);
-		Assert.InRange (Vector3.SqrMagnitude (host.scene.play.transform.localPosition), 0, 0.04f);
+		Assert.InRange (Vector3.SqrMagnitude (lm.moonController.myTrans.localPosition), 0, 0.04f);
 	}
 
 	[Fact]

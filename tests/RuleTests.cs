@@ -302,27 +302,55 @@ public class MenuRules
 		host.Frames (30);
 		for (int i = 0; i < 3; i++)
 			Assert.NotEqual (before [i], moons [i].localPosition.y);
-		Vector3 planet = s.more.transform.localPosition;
+		Vector3 planet = s.earth.optionsMoon.localPosition;
 		Assert.Equal (new Vector3 (0, -1, 0), planet);
 		host.Press ("back");
-		host.Until (() => !s.audio.gameObject.activeSelf && s.more.transform.localPosition.y > -4.99f);
+		host.Until (() => !s.audio.gameObject.activeSelf && s.earth.optionsMoon.localPosition.y > -4.99f);
+	}
+
+	[Fact]
+	public void PlayAndLeaderboardGoWithTheStartMenu ()
+	{
+		Host host = Play.Launch ();
+		Scene s = host.scene;
+		host.StartRound ();
+		host.Until (() => !s.levelManager.startMenu.activeSelf);
+		Assert.False (host.Press ("play"));
+		Assert.False (host.Press ("leaderboard"));
+		host.GameOver ();
+		Assert.False (host.Press ("play"));
+		Assert.True (host.Press ("menu"));
+		host.ToMenu ();
+		Assert.True (host.Press ("options"));
+		host.Until (() => s.back.interactable);
+		Assert.False (host.Press ("leaderboard"));
 	}
 
 	[Theory]
-	[InlineData ("fr-FR", "Étoiles", "2,29 €", "Connecter les étoiles\n<i>Protéger la Terre</i>")]
-	[InlineData ("es-MX", "Estrellas", "$39.00", null)]
-	[InlineData ("zh-TW", "星座!", "NT$ 60", "連接星星\n保衛地球")]
-	[InlineData ("zh-CN", "星座!", "$1.99", "连接星星\n保卫地球")]
-	[InlineData ("en-GB", "Seeing Stars", "£1.99", null)]
-	[InlineData ("", "Seeing Stars", "$1.99", "Connect the Stars\n<i>Protect the Earth</i>")]
-	public void TextsAndPricesFollowTheLanguageAndCurrency (string culture, string title, string price, string instruction)
+	[InlineData ("mouse")]
+	[InlineData ("touch left")]
+	[InlineData ("frames ten")]
+	[InlineData ("hit star one")]
+	public void TheStartAnswersAMissingNumberWithItsCommands (string command)
+	{
+		Host host = Play.Launch ();
+		Assert.StartsWith ("commands:", host.Run (command));
+		Assert.Contains ("menus: start title", host.Run ("frames 1"));
+	}
+
+	[Theory]
+	[InlineData ("fr-FR", "Connecter les étoiles\n<i>Protéger la Terre</i>", "2,29 €")]
+	[InlineData ("es-MX", "Conecta las Estrellas\n<i>Protege a la Tierra</i>", "$39.00")]
+	[InlineData ("zh-TW", "連接星星\n保衛地球", "NT$ 60")]
+	[InlineData ("zh-CN", "连接星星\n保卫地球", "$1.99")]
+	[InlineData ("en-GB", "Connect the Stars\n<i>Protect the Earth</i>", "£1.99")]
+	[InlineData ("", "Connect the Stars\n<i>Protect the Earth</i>", "$1.99")]
+	public void TextsAndPricesFollowTheLanguageAndCurrency (string culture, string instruction, string price)
 	{
 		Host host = Play.Launch (culture: culture);
 		LevelManager lm = host.scene.levelManager;
-		Assert.Equal (title, lm.starstruckText.text);
+		Assert.Equal (instruction, lm.instructionText.text);
 		Assert.Equal (price, lm.text199.text);
-		if (instruction != null)
-			Assert.Equal (instruction, lm.instructionText.text);
 	}
 
 	[Fact]
@@ -330,7 +358,7 @@ public class MenuRules
 	{
 		Host host = Play.Launch (culture: "ar-EG");
 		LevelManager lm = host.scene.levelManager;
-		Assert.Equal ("\uFE94\uFE92\uFEDB\uFEEE\uFEDB", lm.starstruckText.text);
+		Assert.Equal ("\uFEC1\uFE8E\uFED8\uFEE7 \uFEF0\uFEE0\uFECB\uFE83", lm.highScoreLabelText.text);
 		Assert.Equal ("EGP37.99", lm.text199.text);
 	}
 
@@ -374,16 +402,17 @@ public class MenuRules
 public class StoreAndAdRules
 {
 	[Theory]
-	[InlineData (0, "removeads199", 2)]
-	[InlineData (1, "removeads299", 3)]
-	[InlineData (2, "removeads399", 4)]
-	[InlineData (3, "removeads499", 5)]
-	[InlineData (-1, "removeads499", 5)]
-	public void EachIndexBuysItsProductAndEachProductItsLevel (int index, string product, int level)
+	[InlineData (0, 0, 2)]
+	[InlineData (1, 1, 3)]
+	[InlineData (2, 2, 4)]
+	[InlineData (3, 3, 5)]
+	[InlineData (-1, 3, 5)]
+	public void EachIndexBuysItsProductAndEachProductItsLevel (int index, int product, int level)
 	{
 		Host host = Play.Launch (() => StandInStore.pays = true);
 		host.scene.purchaser.BuyNoAds (index);
-		Assert.Contains ("ProcessPurchase: PASS. Product: 'com.fenranex.seeingstars." + product + "'", Play.Log ());
+		string[] products = { Purchaser.productNoAds199, Purchaser.productNoAds299, Purchaser.productNoAds399, Purchaser.productNoAds499 };
+		Assert.Contains ("ProcessPurchase: PASS. Product: '" + products [product] + "'", Play.Log ());
 		Assert.Equal (level, PlayerPrefs.GetInt ("ads"));
 	}
 
