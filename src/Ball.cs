@@ -68,7 +68,7 @@ IEnumerator<float> DropAsteroid()
     myTrans.position = new Vector3(Random.Range(-paddle.totalWidth,paddle.totalWidth),6.3f,0);
     isDropping = true;
     topCollider.enabled = false;
-    myBody.velocity = new Vector2(Random.Range(0.1f,15f) * myTrans.position.x < 0 ? 1 : -1 , 0);
+    myBody.velocity = new Vector2(Random.Range(0.1f,15f) * (myTrans.position.x < 0 ? 1 : -1) , 0);
     myTrans.rotation = Quaternion.identity;
     myTrans.localScale = Vector3.one * 0.6f;
     paddle.myCollider.enabled = true;

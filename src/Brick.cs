@@ -53,6 +53,7 @@ public class Brick : MonoBehaviour {
 	void OnEnable () {
 		done = false;
 		isDieing = false;
+		hasHitDest = false;
 		for (int i = 0; i < starParticles.Length; i++) {
 			starParticles [i].Play ();
 		}

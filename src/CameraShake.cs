@@ -39,6 +39,7 @@ public class CameraShake : MonoBehaviour {
 		// A running random shake is never restarted; only the stored amounts change.
 		if (!isRunning) {
 			Timing.KillCoroutines ("d");
+			isColliding = false;
 			myTrans.position = mainPos;
 			myTrans.rotation = Quaternion.identity;
 			Timing.RunCoroutine (Shake (), "d");
@@ -53,16 +54,19 @@ public class CameraShake : MonoBehaviour {
 		this.shakeDuration = 0.5f;
 		if (dir.Equals (Vector2.left) && !this.isColliding) {
 			Timing.KillCoroutines ("d");
+			this.isRunning = false;
 			myTrans.position = mainPos;
 			myTrans.rotation = Quaternion.identity;
 			Timing.RunCoroutine (ShakeLeft (vel / 2.0f), "d");
 		} else if (dir.Equals (Vector2.right) && !this.isColliding) {
 			Timing.KillCoroutines ("d");
+			this.isRunning = false;
 			myTrans.position = mainPos;
 			myTrans.rotation = Quaternion.identity;
 			Timing.RunCoroutine (ShakeRight(vel / 2.0f), "d");
 		} else if (!this.isColliding) { //going up
 			Timing.KillCoroutines ("d");
+			this.isRunning = false;
 			myTrans.position = mainPos;
 			myTrans.rotation = Quaternion.identity;
 			// Past a score of 50 upward jolts are weaker (divided by 2.5 instead of 1.75).
@@ -83,6 +87,7 @@ public class CameraShake : MonoBehaviour {
 		startDuration = shakeDuration;
 		if (!isRunning) {
 			Timing.KillCoroutines ("d");
+			isColliding = false;
 			myTrans.position = mainPos;
 			myTrans.rotation = Quaternion.identity;
 			Timing.RunCoroutine (Shake (), "d");
@@ -119,8 +124,7 @@ public class CameraShake : MonoBehaviour {
 						Vector3 lerped = Vector3.Lerp(myEulers, rotationAmount, Time.deltaTime*smoothAmount);
 						myTrans.localPosition = lerped;
 					}else{
-						Vector3 lerped = Vector3.Lerp(myEulers, rotationAmount, Time.deltaTime*smoothAmount);
-						myTrans.localPosition = lerped;
+						myTrans.localPosition = rotationAmount;
 					}
 				}
 				yield return 0.0f;

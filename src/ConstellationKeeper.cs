@@ -36,8 +36,8 @@ public class ConstellationKeeper : MonoBehaviour {
 
 	bool isFading;
 	public void FormConstellation(List<Brick> stars){
-		// A new star arriving during a fade-out ends that fade and drops the fading stars from the
-		// lists, so the new star starts a fresh set at scale 1.
+		// A new star arriving during a fade-out ends that fade and removes the fading stars, so the
+		// new star starts a fresh set at scale 1.
 		if (isFading) {
 			Timing.KillCoroutines ("c");
 
@@ -45,6 +45,9 @@ public class ConstellationKeeper : MonoBehaviour {
 			largeStars.Clear ();
 			scale = 1;
 			display.transform.localScale = Vector3.one;
+			for (int i = display.transform.childCount - 1; i >= 0; i--) {
+				Destroy (display.transform.GetChild (i).gameObject);
+			}
 			isFading = false;
 		}
 
@@ -358,6 +361,7 @@ public class ConstellationKeeper : MonoBehaviour {
 	IEnumerator<float> FadeIn(){
 		isFading = true;
 		byte temp = 0;
+		float alpha = 0;
 		Vector3 displayScale = display.transform.localScale;
 		FastLineRenderer myLine;
 		Color32 currColor;
@@ -399,13 +403,10 @@ public class ConstellationKeeper : MonoBehaviour {
 		display.transform.localPosition = upperLeft;
 
 		while (true) {
-			if (largeStars.Count > 0) {
-				// The byte cast wraps above 255, and the stop test at 250 comes before any wrap,
-				// because a frame adds only a little alpha at normal frame rates.
-				temp = (byte)(largeStars[0].lines.TintColor.a + Time.deltaTime * 180);
-			} else if (oneStars.Count > 0) {
-				temp = (byte)(oneStars[0].line.TintColor.a + Time.deltaTime * 180);
-			} 
+			// Alpha is summed in a float and capped at 255, so a long frame cannot wrap the byte, a
+			// short one cannot truncate its step to nothing, and the fade ends with no lines too.
+			alpha += Time.deltaTime * 180;
+			temp = (byte)Mathf.Min (alpha, 255);
 			for (int i = 0; i < largeStars.Count; i++) {
 				myLine = largeStars [i].lines;
 				currColor = myLine.TintColor;
@@ -440,6 +441,7 @@ public class ConstellationKeeper : MonoBehaviour {
 					myLine.lineFade.enabled = true;
 					myLine.UpdateMaterial ();
 				}
+				isFading = false;
 				yield break;
 			} else {
 				yield return 0;

@@ -68,13 +68,13 @@ public class LevelManager : MonoBehaviour {
 
 	private Vector2 highScoreTextDestDown = new Vector2(0, -250);
 
-	private Vector2 scoreLabelTextDestUp = new Vector2(0, -250);
+	private Vector2 scoreLabelTextDestUp = new Vector2(0, 250);
 
-	private Vector2 highScoreLabelTextDestUp = new Vector2(0, -250);
+	private Vector2 highScoreLabelTextDestUp = new Vector2(0, 250);
 
-	private Vector2 scoreTextDestUp = new Vector2(0, -250);
+	private Vector2 scoreTextDestUp = new Vector2(0, 250);
 
-	private Vector2 highScoreTextDestUp = new Vector2(0, -250);
+	private Vector2 highScoreTextDestUp = new Vector2(0, 250);
 
 	public SetUpGame setupGame;
 
@@ -2738,7 +2738,7 @@ public class LevelManager : MonoBehaviour {
 
 	private IEnumerator<float> EarthFogFadeOut() {
 
-		bool canExitLoop = false;
+		bool canExitLoop = true;
 
 		Color tempColor = Color.black;
 

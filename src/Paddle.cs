@@ -201,10 +201,10 @@ public class Paddle : MonoBehaviour {
 			if (blowbackTime > (.1f)) {
 				myTrail.enabled =false;
 				blowbackCo = 2 * ((blowbackTime - .1f) / .1f);
-				blowbackTime = blowbackTime - (Time.deltaTime / 2);
+				blowbackTime = blowbackTime - Time.deltaTime;
 			} else if(blowbackTime>0) {
 				blowbackCo = 2 - 1 * (blowbackTime / .1f);
-				blowbackTime = blowbackTime - Time.deltaTime;
+				blowbackTime = blowbackTime - (Time.deltaTime / 2);
 			}else{
 				myTrail.enabled =true;
 				blowbackCo = 2;
@@ -416,6 +416,7 @@ public class Paddle : MonoBehaviour {
 
 	public void StopCos() {
 		Timing.KillCoroutines ("e");
+		isIncreasingScore = false;
 	}
 
 

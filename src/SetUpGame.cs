@@ -108,6 +108,7 @@ public class SetUpGame : MonoBehaviour
             tutorialSprite.color = currColor;
             tutorialSprite.enabled = true;
             fadeOut = false;
+            Timing.KillCoroutines("`");
             Timing.RunCoroutine(PlayTutorial(), "`");
         }
     }

@@ -39,6 +39,8 @@ public class JobTests
 		Assert.Equal (0, s.paddle.myTrans.localPosition.x, 3);
 		Assert.True (s.setupGame.tutorialSprite.enabled);
 		Assert.True (host.Press ("tap"));
+		Assert.Equal (-System.Math.Sign (s.ball.myTrans.position.x), System.Math.Sign (s.ball.myBody.velocity.x));
+		Assert.NotEqual (1, Mathf.Abs (s.ball.myBody.velocity.x));
 		host.Frames (2);
 		float y = s.ball.myTrans.position.y;
 		host.Until (() => s.ball.hasStarted);
@@ -74,6 +76,7 @@ public class JobTests
 		host.StartRound ();
 		host.Hit ("star", 1);
 		Brick star = s.builder.GetComponentsInChildren<Brick> () [0];
+		s.ball.myTrans.position = new Vector3 (s.paddle.myTrans.position.x, -2, 0);
 		s.ball.myBody.velocity = new Vector2 (8, -20);
 		Assert.True (host.Hit ("paddle"));
 		Assert.True (star.done);

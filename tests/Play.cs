@@ -48,6 +48,15 @@ static class Play
 		host.Until (() => host.scene.ball.hasStarted);
 	}
 
+	// From the game-over screen to the next running round, tapping as soon as tap is on.
+	public static void Replay (this Host host)
+	{
+		Assert.True (host.Press ("replay"));
+		host.Until (() => host.scene.paddle.gameObject.activeSelf && host.scene.tap.isActiveAndEnabled);
+		Assert.True (host.Press ("tap"));
+		host.Until (() => host.scene.ball.hasStarted && host.LiveStars ().Count > 0);
+	}
+
 	public static void GameOver (this Host host)
 	{
 		Assert.True (host.Hit ("earth"));

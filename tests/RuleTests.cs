@@ -202,11 +202,16 @@ public class StarRules
 	{
 		Host host = Play.Launch ();
 		host.StartRound ();
+		Brick closed = host.LiveStars () [0].GetComponent<Brick> ();
+		host.Until (() => Vector2.SqrMagnitude ((Vector2)closed.transform.position - closed.destination) < 0.001f, 1000);
 		host.Hit ("star", 1);
-		Brick closed = host.scene.builder.GetComponentInChildren<Brick> ();
 		host.Hit ("paddle");
 		host.Until (() => !closed.gameObject.activeSelf);
 		Assert.Null (closed.transform.parent);
+		host.Until (() => closed.gameObject.activeSelf);
+		Vector2 from = closed.transform.position;
+		host.Frames (1);
+		Assert.Equal (Mathf.Sqrt (Vector2.SqrMagnitude (from - closed.destination)) - Host.FrameTime, Mathf.Sqrt (Vector2.SqrMagnitude ((Vector2)closed.transform.position - closed.destination)), 3);
 		host.Hit ("star", 1);
 		ConstellationFall open = host.scene.builder.GetComponentsInChildren<ConstellationFall> ().Last ();
 		host.Until (() => !open.gameObject.activeSelf, 2000);
@@ -223,6 +228,23 @@ public class StarRules
 		host.Hit ("star", 1);
 		Assert.Equal (2, host.LiveStars ().Count);
 		host.Until (() => host.LiveStars ().Count == 4, 130);
+	}
+
+	[Fact]
+	public void AScoreStillCountingWhenTheNextRoundStartsLetsTheNewScoreCount ()
+	{
+		Host host = Play.Launch ();
+		Scene s = host.scene;
+		host.StartRound ();
+		for (int i = 0; i < 12; i++) {
+			host.Until (() => host.LiveStars ().Count > 0);
+			Assert.True (host.Hit ("star", 1));
+		}
+		host.GameOver ();
+		Assert.NotEqual (s.paddle.GetScore ().ToString ("000"), s.paddle.scoreText.text);
+		host.Replay ();
+		Assert.True (host.Hit ("star", 1));
+		host.Until (() => s.paddle.scoreText.text == "001");
 	}
 }
 
@@ -260,6 +282,35 @@ public class ConstellationRules
 		}
 		Assert.True (alphas.Min () <= 156 && alphas.Max () == 255);
 		Assert.True (scales.Count > 10);
+	}
+
+	[Fact]
+	public void ARoundWithoutConstellationsLeavesTheNextRoundsChainsAlone ()
+	{
+		Host host = Play.Launch ();
+		Scene s = host.scene;
+		host.StartRound ();
+		host.GameOver ();
+		host.Replay ();
+		Chain (host, 1);
+		FastLineRenderer falling = s.builder.GetComponentInChildren<FastLineRenderer> ();
+		host.Frames (10);
+		Assert.Equal (255, falling.TintColor.a);
+		Assert.False (falling.lineFade.enabled);
+	}
+
+	[Fact]
+	public void AChainClosedWhileTheSkyFadesClearsTheOldConstellations ()
+	{
+		Host host = Play.Launch ();
+		Scene s = host.scene;
+		host.StartRound ();
+		Chain (host, 1);
+		host.GameOver ();
+		host.Replay ();
+		Assert.Equal (1, s.keeper.displayTest.transform.childCount);
+		Chain (host, 1);
+		Assert.Equal (0, s.keeper.displayTest.transform.childCount);
 	}
 
 	[Fact]
