@@ -99,23 +99,21 @@ public class UIEarthController : MonoBehaviour {
 	public Vector3 musicMainScale = new Vector3(1.5f,1.5f,1f);
 
 	/// <summary>
-	/// Layout depends on the camera, so positions scale with screen width. coronet is the
+	/// Layout depends on the camera, so positions scale with screen width. halfWidth is the
 	/// half-width of the view in world units; e.g. orthographicSize 5 at aspect 1.6 gives 8,
 	/// placing the menu moons at x = -5.6 and 5.6.
 	/// </summary>
 	void Start () {
 
-		float coronet = paddle.mainCam.orthographicSize * paddle.mainCam.aspect;
-		// Despite the name this holds the aspect ratio, and the game scale and option moon scales
-		// grow with it.
-		float height = paddle.mainCam.aspect;
+		float halfWidth = paddle.mainCam.orthographicSize * paddle.mainCam.aspect;
+		float aspect = paddle.mainCam.aspect;
 
 		var particleShape = explosionParticles.shape;
 
-		particleShape.radius = coronet;
+		particleShape.radius = halfWidth;
 
-		moonMainMenuPos = new Vector3(coronet * -0.7f, -5.0f, 0f);
-		leaderboardPos = new Vector3(coronet * 0.7f, -5.2f, 0f);
+		moonMainMenuPos = new Vector3(halfWidth * -0.7f, -5.0f, 0f);
+		leaderboardPos = new Vector3(halfWidth * 0.7f, -5.2f, 0f);
 		optionsMoon.localPosition = moonMainMenuPos;
 		leaderboardMoon.localPosition = leaderboardPos;
 
@@ -123,9 +121,9 @@ public class UIEarthController : MonoBehaviour {
 		// earth position each frame.
 		earthMoonOffset = new Vector3(myTrans.position.x - moonMainMenuPos.x, 3.8f, 0f);
 		earthLeaderboardOffset = new Vector3(myTrans.position.x - leaderboardPos.x, 4f, 0f);
-		audioOptionsPos = new Vector3(coronet * -0.7f, 4.75f, 0f);
+		audioOptionsPos = new Vector3(halfWidth * -0.7f, 4.75f, 0f);
 		musicOptionsPos = new Vector3(0f, 4.75f, 0f);
-		refreshOptionsPos = new Vector3(coronet * 0.7f, -5.0f, 0f);
+		refreshOptionsPos = new Vector3(halfWidth * 0.7f, -5.0f, 0f);
 
 		// The Mars controllers keep only their x in line with the computed layout; their y values
 		// stay as assigned elsewhere.
@@ -143,8 +141,8 @@ public class UIEarthController : MonoBehaviour {
 		musicMarsController.myPos2.x = musicOptionsPos.x;
 		refreshMarsController.myPos2.x = refreshOptionsPos.x;
 
-		overPlanet1.position = new Vector3(coronet * 0.7f,-5.1f, 0f);
-		overPlanet2.position = new Vector3(coronet * -0.6f,-5.1f, 0f);
+		overPlanet1.position = new Vector3(halfWidth * 0.7f,-5.1f, 0f);
+		overPlanet2.position = new Vector3(halfWidth * -0.6f,-5.1f, 0f);
 
 		starfield1particles.playbackSpeed = 0.25f;
 		starfield2particles.playbackSpeed = 0.4f;
@@ -152,7 +150,7 @@ public class UIEarthController : MonoBehaviour {
 		starfield3particlestrans.localScale = Vector3.one*0.08f;
 		// At aspect 1.6 the game scale is 3.2; the paddle is scaled by 1.125 / 3.2 so its world
 		// size stays the same whatever the earth's scale.
-		myGameScale = new Vector3(height*2f, height*2f,1f);
+		myGameScale = new Vector3(aspect*2f, aspect*2f,1f);
 		myTrans.localScale = myGameScale;
 		// Places the earth so its top sits 3 units below centre; bounds are read here, before
 		// localScale is zeroed below, since zero scale would make the extents zero.
@@ -165,10 +163,10 @@ public class UIEarthController : MonoBehaviour {
 		myTrans.localScale = Vector3.zero;
 		paddle.myTrans.localScale = new Vector3(1.125f / myGameScale.x,1.125f / myGameScale.x,1f);
 		myMoonScale = new Vector3(0.4f,0.4f,1f);
-		myMoonPos = new Vector3(coronet,+5.8f,0f);
+		myMoonPos = new Vector3(halfWidth,+5.8f,0f);
 		// Max keeps option moons at least unit scale on narrow screens; at aspect 1.6 they get
 		// 2.4.
-		audioOptionsScale = new Vector3(Mathf.Max(1f,height*1.5f), Mathf.Max(height*1.5f, 1f), 1);
+		audioOptionsScale = new Vector3(Mathf.Max(1f,aspect*1.5f), Mathf.Max(aspect*1.5f, 1f), 1);
 		refreshOptionsScale = audioOptionsScale;
 		musicOptionsScale = audioOptionsScale;
 		moonMainMenuScale = audioOptionsScale;
@@ -199,8 +197,8 @@ public class UIEarthController : MonoBehaviour {
 		marsController.gameObject.SetActive(true);
 		gameCenterController.gameObject.SetActive(true);
 
-		Color tempColor = new Color(1,1,1,0.135f);
-		Color tempColor2 = new Color(6f/255f, 24f/255f, 41f/255f,0.565f);
+		Color topGlareColor = new Color(1,1,1,0.135f);
+		Color bottomGlareColor = new Color(6f/255f, 24f/255f, 41f/255f,0.565f);
 
 		while(true)
 		{
@@ -219,8 +217,8 @@ public class UIEarthController : MonoBehaviour {
 			#endregion
 
 			float scalediff = Vector3.SqrMagnitude(myTrans.localScale - myMainMenuScale);
-			topGlareEarth.color = Color.Lerp(topGlareEarth.color, tempColor, Time.deltaTime*2f);
-			bottomGlareEarth.color = Color.Lerp(bottomGlareEarth.color, tempColor2, Time.deltaTime*2f);
+			topGlareEarth.color = Color.Lerp(topGlareEarth.color, topGlareColor, Time.deltaTime*2f);
+			bottomGlareEarth.color = Color.Lerp(bottomGlareEarth.color, bottomGlareColor, Time.deltaTime*2f);
 
 			if(scalediff < 0.0000001f)
 			{
@@ -240,8 +238,8 @@ public class UIEarthController : MonoBehaviour {
 				marsController.StartMoving();
 				gameCenterController.StartMoving();
 
-				topGlareEarth.color = tempColor;
-				bottomGlareEarth.color = tempColor2;
+				topGlareEarth.color = topGlareColor;
+				bottomGlareEarth.color = bottomGlareColor;
 				auroraMain.gameObject.SetActive(false);
 				yield break;
 			}
@@ -360,8 +358,8 @@ public class UIEarthController : MonoBehaviour {
 	{
 		auraSP.enabled = false;
 		Vector3 vec11 = new Vector3(1.1f,1.1f,1.1f);
-		Color tempColor = new Color(0.8f, 0.8f, 1f,0.3f);
-		Color tempColor2 = new Color(6f/255f, 24f/255f, 41f/255f,0f);
+		Color topGlareColor = new Color(0.8f, 0.8f, 1f,0.3f);
+		Color bottomGlareColor = new Color(6f/255f, 24f/255f, 41f/255f,0f);
 		while(true)
 		{
 			myTrans.position = Vector3.Slerp(myTrans.position,myGamePos, Time.deltaTime*1.5f);
@@ -374,8 +372,8 @@ public class UIEarthController : MonoBehaviour {
 			// scale.
 			auraSprite.transform.localScale = Vector3.Slerp(auraSprite.transform.localScale,Vector3.one, Time.deltaTime*32f);
 			float scalediff = Vector3.SqrMagnitude(myTrans.localScale - myGameScale);
-			topGlareEarth.color = Color.Lerp(topGlareEarth.color, tempColor, Time.deltaTime*3f);
-			bottomGlareEarth.color = Color.Lerp(bottomGlareEarth.color, tempColor2, Time.deltaTime*3.5f);
+			topGlareEarth.color = Color.Lerp(topGlareEarth.color, topGlareColor, Time.deltaTime*3f);
+			bottomGlareEarth.color = Color.Lerp(bottomGlareEarth.color, bottomGlareColor, Time.deltaTime*3.5f);
 
 			if(scalediff < 0.03f)
 			{
@@ -391,8 +389,8 @@ public class UIEarthController : MonoBehaviour {
 				myTrans.position = myGamePos;
 				starfield1.localScale = vec11;
 				starfield2.localScale = vec11;
-				topGlareEarth.color = tempColor;
-				bottomGlareEarth.color = tempColor2;
+				topGlareEarth.color = topGlareColor;
+				bottomGlareEarth.color = bottomGlareColor;
 				bottomGlareEarth.gameObject.SetActive(false);
 				marsController.gameObject.SetActive(false);
 				gameCenterController.gameObject.SetActive(false);
@@ -427,7 +425,7 @@ public class UIEarthController : MonoBehaviour {
 	/// </summary>
 	public void ToMainMenuEarth(bool fromGame)
 	{
-		MovementEffects.Timing.KillCoroutines("a");
+		Timing.KillCoroutines("a");
 
 		if(fromGame)
 		{
@@ -435,14 +433,14 @@ public class UIEarthController : MonoBehaviour {
 			musicButton.interactable = false;
 			refreshButton.interactable = false;
 
-			MovementEffects.Timing.RunCoroutine(MainMenuEarth(), "a");
+			Timing.RunCoroutine(MainMenuEarth(), "a");
 		}
 		else
 		{
 			refreshMarsController.StopMoving();
 			audioMarsController.StopMoving();
 			musicMarsController.StopMoving();
-			MovementEffects.Timing.RunCoroutine(MainMenuEarthAndMoon(), "a");
+			Timing.RunCoroutine(MainMenuEarthAndMoon(), "a");
 		}
 	}
 
@@ -452,14 +450,14 @@ public class UIEarthController : MonoBehaviour {
 	/// </summary>
 	public void ToGameEarth()
 	{
-		MovementEffects.Timing.KillCoroutines("a");
+		Timing.KillCoroutines("a");
 		audioMoon.gameObject.SetActive(false);
 		refreshMoon.gameObject.SetActive(false);
 		musicMoon.gameObject.SetActive(false);
 		marsController.StopMoving();
 		gameCenterController.StopMoving();
 
-		MovementEffects.Timing.RunCoroutine(GameEarth(), "a");
+		Timing.RunCoroutine(GameEarth(), "a");
 	}
 
 	/// <summary>
@@ -467,14 +465,14 @@ public class UIEarthController : MonoBehaviour {
 	/// </summary>
 	public void ToMoon()
 	{
-		MovementEffects.Timing.KillCoroutines("a");
+		Timing.KillCoroutines("a");
 		auroraMain.gameObject.SetActive(false);
 		marsController.StopMoving();
 		gameCenterController.StopMoving();
 		audioMoon.gameObject.SetActive(true);
 		refreshMoon.gameObject.SetActive(true);
 		musicMoon.gameObject.SetActive(true);
-		MovementEffects.Timing.RunCoroutine(MoonEarth(), "a");
+		Timing.RunCoroutine(MoonEarth(), "a");
 	}
 
 	/// <summary>
