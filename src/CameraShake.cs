@@ -103,28 +103,26 @@ public class CameraShake : MonoBehaviour {
 		if (this.ball.hasStarted) {
 			isRunning = true;
 			while (true) {
-				Vector3 myEulers = myTrans.localPosition;
+				Vector3 currentPos = myTrans.localPosition;
 				if (shakeDuration < 0.01f) {
 					// Once the duration has decayed, eases back to the origin and ends at a
 					// squared distance under 0.0001.
-					Vector3 lerped = Vector3.Lerp(myEulers, Vector3.zero, Time.deltaTime*0.5f);
-					myTrans.localPosition = lerped;
-					if (Mathf.Abs (Vector3.SqrMagnitude (myEulers)) < 0.0001f) {
+					myTrans.localPosition = Vector3.Lerp(currentPos, Vector3.zero, Time.deltaTime*0.5f);
+					if (Mathf.Abs (Vector3.SqrMagnitude (currentPos)) < 0.0001f) {
 						myTrans.localPosition = Vector3.zero;
 						break;
 					}
 				} else {
-					Vector3 rotationAmount = Random.insideUnitCircle * shakeAmount;
+					Vector3 offset = Random.insideUnitCircle * shakeAmount;
 					// The shake amount shrinks in step with the remaining duration; halfway
 					// through, the offsets are half as large.
 					shakePercentage = shakeDuration/startDuration;
 					shakeAmount = startAmount * shakePercentage;
 					shakeDuration = Mathf.Lerp(shakeDuration, 0f, Time.deltaTime);
 					if(smooth){
-						Vector3 lerped = Vector3.Lerp(myEulers, rotationAmount, Time.deltaTime*smoothAmount);
-						myTrans.localPosition = lerped;
+						myTrans.localPosition = Vector3.Lerp(currentPos, offset, Time.deltaTime*smoothAmount);
 					}else{
-						myTrans.localPosition = rotationAmount;
+						myTrans.localPosition = offset;
 					}
 				}
 				yield return 0.0f;
@@ -146,12 +144,11 @@ public class CameraShake : MonoBehaviour {
 			Vector3 rightPos1 = new Vector3 (Mathf.Clamp (-0.04f * mult, -0.5f, 0), 0, 0);
 			Vector3 leftPos1 = new Vector3 (-rightPos1.x * 0.65f, 0, 0);
 			Vector3 rightPos2 = new Vector3 (rightPos1.x * 0.45f, 0, 0);
-			Vector3 myEulers;
+			Vector3 currentPos;
 			while (true) {
-				myEulers = myTrans.localPosition;
+				currentPos = myTrans.localPosition;
 				if (Mathf.Abs (Vector3.SqrMagnitude (myTrans.localPosition - rightPos1)) > 0.001f) {
-					Vector3 temp = Vector3.Lerp (myEulers, rightPos1, Time.deltaTime * 12);
-					myTrans.localPosition = temp;
+					myTrans.localPosition = Vector3.Lerp (currentPos, rightPos1, Time.deltaTime * 12);
 					yield return 0.0f;
 				} else {
 					myTrans.localPosition = rightPos1;
@@ -159,10 +156,9 @@ public class CameraShake : MonoBehaviour {
 				}
 			}
 			while (true) {
-				myEulers = myTrans.localPosition;
+				currentPos = myTrans.localPosition;
 				if (Mathf.Abs (Vector3.SqrMagnitude (myTrans.localPosition - leftPos1)) > 0.001f) {
-					Vector3 temp = Vector3.Lerp (myEulers, leftPos1, Time.deltaTime * 11);
-					myTrans.localPosition = temp;
+					myTrans.localPosition = Vector3.Lerp (currentPos, leftPos1, Time.deltaTime * 11);
 					yield return 0.0f;
 				} else {
 					myTrans.localPosition = leftPos1;
@@ -170,10 +166,9 @@ public class CameraShake : MonoBehaviour {
 				}
 			}
 			while (true) {
-				myEulers = myTrans.localPosition;
+				currentPos = myTrans.localPosition;
 				if (Mathf.Abs (Vector3.SqrMagnitude (myTrans.localPosition - rightPos2)) > 0.001f) {
-					Vector3 temp = Vector3.Lerp (myEulers, rightPos2, Time.deltaTime * 10);
-					myTrans.localPosition = temp;
+					myTrans.localPosition = Vector3.Lerp (currentPos, rightPos2, Time.deltaTime * 10);
 					yield return 0.0f;
 				} else {
 					myTrans.localPosition = rightPos2;
@@ -181,10 +176,9 @@ public class CameraShake : MonoBehaviour {
 				}
 			}
 			while (true) {
-				myEulers = myTrans.localPosition;
+				currentPos = myTrans.localPosition;
 				if (Mathf.Abs (Vector3.SqrMagnitude (myTrans.localPosition - Vector3.zero)) > 0.001f) {
-					Vector3 temp = Vector3.Lerp (myEulers, Vector3.zero, Time.deltaTime * 8);
-					myTrans.localPosition = temp;
+					myTrans.localPosition = Vector3.Lerp (currentPos, Vector3.zero, Time.deltaTime * 8);
 					yield return 0.0f;
 				} else {
 					myTrans.localPosition = Vector3.zero;
@@ -204,12 +198,11 @@ public class CameraShake : MonoBehaviour {
 			Vector3 leftPos1 = new Vector3 (Mathf.Clamp (0.04f * mult, 0, 0.5f), 0, 0);
 			Vector3 rightPos1 = new Vector3 (-leftPos1.x * 0.65f, 0, 0);
 			Vector3 leftPos2 = new Vector3 (leftPos1.x * 0.45f, 0, 0);
-			Vector3 myEulers;
+			Vector3 currentPos;
 			while (true) {
-				myEulers = myTrans.localPosition;
+				currentPos = myTrans.localPosition;
 				if (Mathf.Abs (Vector3.SqrMagnitude (myTrans.localPosition - leftPos1)) > 0.001f) {
-					Vector3 temp = Vector3.Lerp (myEulers, leftPos1, Time.deltaTime * 12);
-					myTrans.localPosition = temp;
+					myTrans.localPosition = Vector3.Lerp (currentPos, leftPos1, Time.deltaTime * 12);
 					yield return 0.0f;
 				} else {
 					myTrans.localPosition = leftPos1;
@@ -217,10 +210,9 @@ public class CameraShake : MonoBehaviour {
 				}
 			}
 			while (true) {
-				myEulers = myTrans.localPosition;
+				currentPos = myTrans.localPosition;
 				if (Mathf.Abs (Vector3.SqrMagnitude (myTrans.localPosition - rightPos1)) > 0.001f) {
-					Vector3 temp = Vector3.Lerp (myEulers, rightPos1, Time.deltaTime * 11);
-					myTrans.localPosition = temp;
+					myTrans.localPosition = Vector3.Lerp (currentPos, rightPos1, Time.deltaTime * 11);
 					yield return 0.0f;
 				} else {
 					myTrans.localPosition = rightPos1;
@@ -228,10 +220,9 @@ public class CameraShake : MonoBehaviour {
 				}
 			}
 			while (true) {
-				myEulers = myTrans.localPosition;
+				currentPos = myTrans.localPosition;
 				if (Mathf.Abs (Vector3.SqrMagnitude (myTrans.localPosition - leftPos2)) > 0.001f) {
-					Vector3 temp = Vector3.Lerp (myEulers, leftPos2, Time.deltaTime * 10);
-					myTrans.localPosition = temp;
+					myTrans.localPosition = Vector3.Lerp (currentPos, leftPos2, Time.deltaTime * 10);
 					yield return 0.0f;
 				} else {
 					myTrans.localPosition = leftPos2;
@@ -239,10 +230,9 @@ public class CameraShake : MonoBehaviour {
 				}
 			}
 			while (true) {
-				myEulers = myTrans.localPosition;
+				currentPos = myTrans.localPosition;
 				if (Mathf.Abs (Vector3.SqrMagnitude (myTrans.localPosition - Vector3.zero)) > 0.001f) {
-					Vector3 temp = Vector3.Lerp (myEulers, Vector3.zero, Time.deltaTime * 8);
-					myTrans.localPosition = temp;
+					myTrans.localPosition = Vector3.Lerp (currentPos, Vector3.zero, Time.deltaTime * 8);
 					yield return 0.0f;
 				} else {
 					myTrans.localPosition = Vector3.zero;
@@ -261,12 +251,11 @@ public class CameraShake : MonoBehaviour {
 			Vector3 upPos1 = new Vector3 (0, Mathf.Clamp (-0.04f * mult, -0.4f, 0), 0);
 			Vector3 downPos1 = new Vector3 (0, -upPos1.y * 0.5f, 0);
 			Vector3 upPos2 = new Vector3 (0, upPos1.y * 0.4f, 0);
-			Vector3 myEulers;
+			Vector3 currentPos;
 			while (true) {
-				myEulers = myTrans.localPosition;
+				currentPos = myTrans.localPosition;
 				if (Mathf.Abs (Vector3.SqrMagnitude (myTrans.localPosition - upPos1)) > 0.001f) {
-					Vector3 temp = Vector3.Lerp (myEulers, upPos1, Time.deltaTime * 12);
-					myTrans.localPosition = temp;
+					myTrans.localPosition = Vector3.Lerp (currentPos, upPos1, Time.deltaTime * 12);
 					yield return 0.0f;
 				} else {
 					myTrans.localPosition = upPos1;
@@ -274,10 +263,9 @@ public class CameraShake : MonoBehaviour {
 				}
 			}
 			while (true) {
-				myEulers = myTrans.localPosition;
+				currentPos = myTrans.localPosition;
 				if (Mathf.Abs (Vector3.SqrMagnitude (myTrans.localPosition - downPos1)) > 0.001f) {
-					Vector3 temp = Vector3.Lerp (myEulers, downPos1, Time.deltaTime * 11);
-					myTrans.localPosition = temp;
+					myTrans.localPosition = Vector3.Lerp (currentPos, downPos1, Time.deltaTime * 11);
 					yield return 0.0f;
 				} else {
 					myTrans.localPosition = downPos1;
@@ -285,10 +273,9 @@ public class CameraShake : MonoBehaviour {
 				}
 			}
 			while (true) {
-				myEulers = myTrans.localPosition;
+				currentPos = myTrans.localPosition;
 				if (Mathf.Abs (Vector3.SqrMagnitude (myTrans.localPosition - upPos2)) > 0.001f) {
-					Vector3 temp = Vector3.Lerp (myEulers, upPos2, Time.deltaTime * 10);
-					myTrans.localPosition = temp;
+					myTrans.localPosition = Vector3.Lerp (currentPos, upPos2, Time.deltaTime * 10);
 					yield return 0.0f;
 				} else {
 					myTrans.localPosition = upPos2;
@@ -296,10 +283,9 @@ public class CameraShake : MonoBehaviour {
 				}
 			}
 			while (true) {
-				myEulers = myTrans.localPosition;
+				currentPos = myTrans.localPosition;
 				if (Mathf.Abs (Vector3.SqrMagnitude (myTrans.localPosition - Vector3.zero)) > 0.001f) {
-					Vector3 temp = Vector3.Lerp (myEulers, Vector3.zero, Time.deltaTime * 8);
-					myTrans.localPosition = temp;
+					myTrans.localPosition = Vector3.Lerp (currentPos, Vector3.zero, Time.deltaTime * 8);
 					yield return 0.0f;
 				} else {
 					myTrans.localPosition = Vector3.zero;
