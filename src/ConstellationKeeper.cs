@@ -96,16 +96,16 @@ public class ConstellationKeeper : MonoBehaviour {
 		float widthScale = Mathf.Min(1, 1/(xMax / (Mathf.Abs (rightside * 2))));
 
 		for (int i = 0; i < largeStars.Count; i++) {
-			var one = largeStars [i];
+			var large = largeStars [i];
 			// Bins are indexed the same as largeStars because MakeBin fills them in list order.
 			bins [i].xMin *= widthScale; bins [i].yMin *= heightScale; bins [i].xMax *= widthScale; bins [i].yMax *= heightScale; 
-			one.ReParent (bins [i], widthScale, heightScale);
+			large.ReParent (bins [i], widthScale, heightScale);
 		}
 
-		float border0 = upperLeft.x + 0.25f;
-		float border1 = rightside - 0.25f;
-		float rand0 = -3;
-		float rand1 = 5.5f;
+		float leftBorder = upperLeft.x + 0.25f;
+		float rightBorder = rightside - 0.25f;
+		float lowestY = -3;
+		float highestY = 5.5f;
 
 
 		// Single stars take the larger of the two shrink factors, so they shrink only when both
@@ -117,8 +117,8 @@ public class ConstellationKeeper : MonoBehaviour {
 			line.gameObject.SetActive (false);
 			// Single stars are not packed; they land at random inside a 0.25 margin from each
 			// side, with y between -3 and 5.5.
-			float x = Mathf.Max (upperLeft.x, Random.Range (border0, border1));
-			float y = Mathf.Min (5.5f, Random.Range (rand0, rand1));
+			float x = Mathf.Max (upperLeft.x, Random.Range (leftBorder, rightBorder));
+			float y = Mathf.Min (highestY, Random.Range (lowestY, highestY));
 			line.transform.position = new Vector3 (x, y, 0);
 			line.gameObject.transform.parent = display.transform;
 			line.transform.localScale = Vector3.one * finalScale/ 1.2f;
@@ -147,8 +147,8 @@ public class ConstellationKeeper : MonoBehaviour {
 		MaxRectsBinPack maxRects = new MaxRectsBinPack (width, height, false);
 		Rect[] rs = new Rect[largeStars.Count];
 		for (int i = 0; i < largeStars.Count; i++) {
-			var one = largeStars [i];
-			var r = maxRects.Insert ((int)one.rect.width, (int)one.rect.height, MaxRectsBinPack.FreeRectChoiceHeuristic.RectBestShortSideFit);
+			var large = largeStars [i];
+			var r = maxRects.Insert ((int)large.rect.width, (int)large.rect.height, MaxRectsBinPack.FreeRectChoiceHeuristic.RectBestShortSideFit);
 			// A zero-sized result means Insert found no room.
 			if (r.width == 0 || r.height == 0) {
 				scale *= 1.5f;
@@ -250,7 +250,6 @@ public class ConstellationKeeper : MonoBehaviour {
 		public Vector3 position;
 		public FastLineRenderer line;
 		public float randVal;
-		public OneStar(){}
 		public void SetBrick(Brick br){
 			line = br.transform.parent.GetComponentInChildren<FastLineRenderer> ();
 			randVal = br.gameObject.GetComponentInParent<ConstellationFall> ().randVal;
@@ -272,7 +271,6 @@ public class ConstellationKeeper : MonoBehaviour {
 		float currMaxX0 = -999999;
 		float currMinY0 = 999999;
 		float currMaxY0 = -999999;
-		public LargeStar(){}
 		/// <summary>
 		/// Records world positions and builds a bounding rect padded by 0.5 and measured in tenths.
 		/// Points spanning 2.0 by 1.0 give a rect 30 by 20 wide.
@@ -302,8 +300,7 @@ public class ConstellationKeeper : MonoBehaviour {
 			currMaxY0 += padding;
 
 
-			Rect rr = new Rect (currMinX0, currMinY0, Mathf.CeilToInt ((currMaxX0 - currMinX0) * 10f), Mathf.CeilToInt((currMaxY0 - currMinY0) * 10f));
-			rect = rr;
+			rect = new Rect (currMinX0, currMinY0, Mathf.CeilToInt ((currMaxX0 - currMinX0) * 10f), Mathf.CeilToInt((currMaxY0 - currMinY0) * 10f));
 			for (int i = 0; i < bricks.Count; i++) {
 				bricks [i].done = true;
 			}
@@ -427,7 +424,7 @@ public class ConstellationKeeper : MonoBehaviour {
 				for (int i = 0; i < largeStars.Count; i++) {
 					myLine = largeStars [i].lines;
 					currColor = myLine.TintColor;
-					myLine.GlowColor = new Color32(225, 109, 183, (byte)(125));
+					myLine.GlowColor = new Color32(225, 109, 183, 125);
 					myLine.TintColor = new Color32 (currColor.r, currColor.g, currColor.b, 255);
 					myLine.lineFade.enabled = true;
 					myLine.UpdateMaterial ();
@@ -436,7 +433,7 @@ public class ConstellationKeeper : MonoBehaviour {
 				for (int i = 0; i < oneStars.Count; i++) {
 					myLine = oneStars [i].line;
 					currColor = myLine.TintColor;
-					myLine.GlowColor = new Color32(225, 109, 183, (byte)(125));
+					myLine.GlowColor = new Color32(225, 109, 183, 125);
 					myLine.TintColor = new Color32 (currColor.r, currColor.g, currColor.b, 255);
 					myLine.lineFade.enabled = true;
 					myLine.UpdateMaterial ();
