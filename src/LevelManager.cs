@@ -1801,37 +1801,37 @@ public class LevelManager : MonoBehaviour {
 
 		Color tempColor = Color.white;
 
-		Color purpleWhiteCur = new Color (0.98f, 0.91f, 1f, 1f);
+		Color purpleWhiteCur = purpleWhiteOpaque;
 
 		// One frame passes before reading text bounds so TextMesh Pro has laid out the newly
 		// activated title. Reading the bounds earlier gives a stale or empty size.
 		yield return 0f;
 
-		ParticleSystem.ShapeModule titps = titleParticles.shape;
+		ParticleSystem.ShapeModule titleShape = titleParticles.shape;
 
-		Vector3 temp = starstruckText.bounds.size;
+		Vector3 emitterSize = starstruckText.bounds.size;
 
 		// Text bounds are in canvas space, so they are scaled by the canvas scale to get world
 		// units for the particle emitter shape.
-		temp.x *= myCanvas.transform.localScale.x;
+		emitterSize.x *= myCanvas.transform.localScale.x;
 
-		temp.y *= myCanvas.transform.localScale.y;
+		emitterSize.y *= myCanvas.transform.localScale.y;
 
-		temp.z = 1f;
+		emitterSize.z = 1f;
 
-		titps.scale = temp;
+		titleShape.scale = emitterSize;
 
-		ParticleSystem.ShapeModule insps = instructionParticles.shape;
+		ParticleSystem.ShapeModule instructionShape = instructionParticles.shape;
 
-		temp = instructionText.bounds.size;
+		emitterSize = instructionText.bounds.size;
 
-		temp.x *= myCanvas.transform.localScale.x;
+		emitterSize.x *= myCanvas.transform.localScale.x;
 
-		temp.y *= myCanvas.transform.localScale.y;
+		emitterSize.y *= myCanvas.transform.localScale.y;
 
-		temp.z = 1f;
+		emitterSize.z = 1f;
 
-		insps.scale = temp;
+		instructionShape.scale = emitterSize;
 
 		while (true) {
 
@@ -1908,7 +1908,7 @@ public class LevelManager : MonoBehaviour {
 
 		Color tempColor = Color.white;
 
-		Color purpleWhiteCur = new Color (0.98f, 0.91f, 1f, 1f);
+		Color purpleWhiteCur = purpleWhiteOpaque;
 
 		while (true) {
 
@@ -1997,7 +1997,7 @@ public class LevelManager : MonoBehaviour {
 
 		Color tempColor = Color.white;
 
-		Color purpleWhiteCur = new Color (0.98f, 0.91f, 1f, 1f);
+		Color purpleWhiteCur = purpleWhiteOpaque;
 
 		while (true) {
 
@@ -2291,13 +2291,13 @@ public class LevelManager : MonoBehaviour {
 
 				highScoreText.color = tempColor;
 
-				scoreLabelText.rectTransform.anchoredPosition = Vector2.Lerp (scoreLabelText.rectTransform.anchoredPosition, scoreLabelTextDestDown, 1 * Time.deltaTime);
+				scoreLabelText.rectTransform.anchoredPosition = Vector2.Lerp (scoreLabelText.rectTransform.anchoredPosition, scoreLabelTextDestDown, Time.deltaTime);
 
-				highScoreLabelText.rectTransform.anchoredPosition = Vector2.Lerp (highScoreLabelText.rectTransform.anchoredPosition, highScoreLabelTextDestDown, 1 * Time.deltaTime);
+				highScoreLabelText.rectTransform.anchoredPosition = Vector2.Lerp (highScoreLabelText.rectTransform.anchoredPosition, highScoreLabelTextDestDown, Time.deltaTime);
 
-				scoreText.rectTransform.anchoredPosition = Vector2.Lerp (scoreText.rectTransform.anchoredPosition, scoreTextDestDown, 1 * Time.deltaTime);
+				scoreText.rectTransform.anchoredPosition = Vector2.Lerp (scoreText.rectTransform.anchoredPosition, scoreTextDestDown, Time.deltaTime);
 
-				highScoreText.rectTransform.anchoredPosition = Vector2.Lerp (highScoreText.rectTransform.anchoredPosition, highScoreTextDestDown, 1 * Time.deltaTime);
+				highScoreText.rectTransform.anchoredPosition = Vector2.Lerp (highScoreText.rectTransform.anchoredPosition, highScoreTextDestDown, Time.deltaTime);
 
 				yield return 0f;
 
@@ -2845,41 +2845,41 @@ public class LevelManager : MonoBehaviour {
 
 		yield return 0f;
 
-		ParticleSystem.ShapeModule titps = optionsTitleParticles.shape;
+		ParticleSystem.ShapeModule titleShape = optionsTitleParticles.shape;
 
-		Vector3 temp = optionsTitleText.bounds.size;
+		Vector3 emitterSize = optionsTitleText.bounds.size;
 
-		temp.x *= myCanvas.transform.localScale.x;
+		emitterSize.x *= myCanvas.transform.localScale.x;
 
-		temp.y *= myCanvas.transform.localScale.y;
+		emitterSize.y *= myCanvas.transform.localScale.y;
 
-		temp.z = 1f;
+		emitterSize.z = 1f;
 
-		titps.scale = temp;
+		titleShape.scale = emitterSize;
 
-		ParticleSystem.ShapeModule insps = optionsInstructionParticles.shape;
+		ParticleSystem.ShapeModule instructionShape = optionsInstructionParticles.shape;
 
-		temp = optionsInstructionText.bounds.size;
+		emitterSize = optionsInstructionText.bounds.size;
 
-		temp.x *= myCanvas.transform.localScale.x;
+		emitterSize.x *= myCanvas.transform.localScale.x;
 
-		temp.y *= myCanvas.transform.localScale.y;
+		emitterSize.y *= myCanvas.transform.localScale.y;
 
-		temp.z = 1f;
+		emitterSize.z = 1f;
 
-		insps.scale = temp;
+		instructionShape.scale = emitterSize;
 
-		ParticleSystem.ShapeModule thanksps = optionsThanksParticles.shape;
+		ParticleSystem.ShapeModule thanksShape = optionsThanksParticles.shape;
 
-		temp = thanksText.bounds.size;
+		emitterSize = thanksText.bounds.size;
 
-		temp.x *= myCanvas.transform.localScale.x;
+		emitterSize.x *= myCanvas.transform.localScale.x;
 
-		temp.y *= myCanvas.transform.localScale.y;
+		emitterSize.y *= myCanvas.transform.localScale.y;
 
-		temp.z = 1f;
+		emitterSize.z = 1f;
 
-		thanksps.scale = temp;
+		thanksShape.scale = emitterSize;
 
 		if (!musicIsMuted) {
 
@@ -2908,8 +2908,6 @@ public class LevelManager : MonoBehaviour {
 		Vector2 tempVec = Vector2.one;
 
 		tempColor = Color.white;
-
-		Color purpleWhiteCur = new Color (0.98f, 0.91f, 1f, 1f);
 
 		while(true) {
 
@@ -4166,7 +4164,7 @@ public class LevelManager : MonoBehaviour {
 
 		explosionRenderer.sprite = explosionSprites [0];
 
-		// The explosion starts from zero scale and grows to twoVec. For example, with aspect
+		// The explosion starts from zero scale and grows to fullScale. For example, with aspect
 		// 0.5625 and orthographic size 8 the target is 0.5625*8/1.25 = 3.6.
 		myTrans.localScale = Vector3.zero;
 
@@ -4176,7 +4174,7 @@ public class LevelManager : MonoBehaviour {
 
 		// The target scale depends on the camera shape, so the explosion covers the same screen
 		// share on any device.
-		Vector3 twoVec = new Vector3 (paddle.mainCam.aspect * paddle.mainCam.orthographicSize / 1.25f, paddle.mainCam.aspect * paddle.mainCam.orthographicSize / 1.25f, 1);
+		Vector3 fullScale = new Vector3 (paddle.mainCam.aspect * paddle.mainCam.orthographicSize / 1.25f, paddle.mainCam.aspect * paddle.mainCam.orthographicSize / 1.25f, 1);
 
 		int currentIndex = 0;
 
@@ -4188,13 +4186,13 @@ public class LevelManager : MonoBehaviour {
 
 			myTrans.localPosition = Vector3.MoveTowards (myTrans.localPosition, new Vector3 (0,-5.5f,0), Time.deltaTime * 15);
 
-			myTrans.localScale = Vector3.MoveTowards (myTrans.localScale, twoVec, Time.deltaTime * 17);
+			myTrans.localScale = Vector3.MoveTowards (myTrans.localScale, fullScale, Time.deltaTime * 17);
 
 			// This snaps once within 0.01 of the target, since MoveTowards alone would take one
 			// more frame.
-			if (myTrans.localScale.x > twoVec.x - 0.01f) {
+			if (myTrans.localScale.x > fullScale.x - 0.01f) {
 
-				myTrans.localScale = twoVec;
+				myTrans.localScale = fullScale;
 
 				myTrans.localPosition = new Vector3 (0, -6f, 0);
 
