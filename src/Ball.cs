@@ -19,7 +19,7 @@ public class Ball : MonoBehaviour
     public Vector3 tailPos3 = new Vector3();
     public ParticleSystem myTailParticles;
 
-    private bool isTesting = false;
+    private bool isSquashing = false;
     private bool isDropping = false;
     private bool paused = false;
     private Vector3 normal = new Vector3(0.6f, 0.6f, 1);
@@ -33,7 +33,7 @@ public class Ball : MonoBehaviour
 private void Update()
 {
     // Rotation and trail are left alone while a coroutine drives the transform.
-    if(!isTesting && !isDropping)
+    if(!isSquashing && !isDropping)
     {
         if(myBody.velocity != Vector2.zero)
         {
@@ -72,7 +72,7 @@ IEnumerator<float> DropAsteroid()
     myTrans.rotation = Quaternion.identity;
     myTrans.localScale = Vector3.one * 0.6f;
     paddle.myCollider.enabled = true;
-    isTesting = false;
+    isSquashing = false;
     tailPos2 = myTrans.position;
     tailPos1 = myTrans.position;
     lastPos = myTrans.position;
@@ -219,7 +219,7 @@ public IEnumerator<float> SquashDown(Vector2 point, Vector2 relVel)
     myTrans.rotation = paddle.transform.rotation;
     myTrans.position = point;
     rotateTrans.rotation = Quaternion.identity;
-    isTesting = true;
+    isSquashing = true;
     velox = myBody.velocity;
     angvelox = myBody.angularVelocity;
     // The paddle stops colliding while the asteroid is frozen on it, so the resting contact cannot
@@ -313,7 +313,7 @@ public IEnumerator<float> SquashDown(Vector2 point, Vector2 relVel)
             tailPos2 = lastPos;
             tail1.position = lastPos;
             tail2.position = lastPos;
-            isTesting = false;
+            isSquashing = false;
             paused = false;
         }
 

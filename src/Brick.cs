@@ -172,9 +172,9 @@ public class Brick : MonoBehaviour {
 			// A count above one means a chain, so a multiplier pop-up is shown above or below the
 			// star.
 			if (numConst > 1) {
-				GameObject objx = ObjectPooler.Instance.GetPooledObject("X");
-				objx.transform.position = myTrans.position + new Vector3(0, myTrans.position.y > 5.0f ? -0.35f : 0.35f, 0);
-				objx.GetComponent<ScorePopUpAnimation> ().GetReady (numConst);
+				GameObject popUp = ObjectPooler.Instance.GetPooledObject("X");
+				popUp.transform.position = myTrans.position + new Vector3(0, myTrans.position.y > 5.0f ? -0.35f : 0.35f, 0);
+				popUp.GetComponent<ScorePopUpAnimation> ().GetReady (numConst);
 			}
 			this.isDieing = true;
 			for (int i = 0; i < starParticles.Length; i++) {
@@ -198,9 +198,9 @@ public class Brick : MonoBehaviour {
 			int numConst = this.builder.AddToConstellation (this);
 			this.paddle.AddToScore (numConst);
 			if (numConst > 1) {
-				GameObject objx = ObjectPooler.Instance.GetPooledObject("X");
-				objx.transform.position = myTrans.position + new Vector3(0, myTrans.position.y > 5.0f ? -0.35f : 0.35f, 0);
-				objx.GetComponent<ScorePopUpAnimation> ().GetReady (numConst);
+				GameObject popUp = ObjectPooler.Instance.GetPooledObject("X");
+				popUp.transform.position = myTrans.position + new Vector3(0, myTrans.position.y > 5.0f ? -0.35f : 0.35f, 0);
+				popUp.GetComponent<ScorePopUpAnimation> ().GetReady (numConst);
 			}
 			this.isDieing = true;
 			for (int i = 0; i < starParticles.Length; i++) {

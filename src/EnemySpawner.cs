@@ -38,20 +38,20 @@ public class EnemySpawner : MonoBehaviour {
 			holder.gameObject.SetActive (true);
 		}
 
-		Brick temp = holder.GetComponent<Brick> ();
-		temp.levelManager = levelManager;
-		temp.paddle = paddle;
-		temp.builder = builder;
+		Brick brick = holder.GetComponent<Brick> ();
+		brick.levelManager = levelManager;
+		brick.paddle = paddle;
+		brick.builder = builder;
 		if (which == 0) {
-			temp.destination = new Vector2 (Random.Range (xMin + 0.5f, xMax - 0.5f), Random.Range (2f, 5f));
+			brick.destination = new Vector2 (Random.Range (xMin + 0.5f, xMax - 0.5f), Random.Range (2f, 5f));
 			holder.transform.position = new Vector2 (Random.Range (xMin - 0.5f, xMax + 0.5f), 7);
 			holder.parent = myTrans;
 		} else if (which == 1) {
-			temp.destination = new Vector2 (Random.Range (xMin + 0.5f, xMax - 0.5f), Random.Range (2f, 5f));
+			brick.destination = new Vector2 (Random.Range (xMin + 0.5f, xMax - 0.5f), Random.Range (2f, 5f));
 			holder.transform.position = new Vector2 (xMin - 1f, Random.Range (2f, 5f));
 			holder.parent = myTrans;
 		} else {
-			temp.destination = new Vector2 (Random.Range (xMin + 0.5f, xMax - 0.5f), Random.Range (2f, 5f));
+			brick.destination = new Vector2 (Random.Range (xMin + 0.5f, xMax - 0.5f), Random.Range (2f, 5f));
 			holder.transform.position = new Vector2 (xMax + 1f, Random.Range (2f, 5f));
 			holder.parent = myTrans;
 		}
@@ -59,10 +59,10 @@ public class EnemySpawner : MonoBehaviour {
 		// Each enemy's three sprites sit in their own block of 5 sorting orders, with the block
 		// chosen by zIndex, so overlapping enemies never interleave their layers. zIndex cycles
 		// through 0–9.
-		temp.starSprites [0].sortingOrder = 1;
-		temp.starSprites [1].sortingOrder = 4;
-		temp.starSprites [2].sortingOrder = 2;
-		foreach (SpriteRenderer s in temp.starSprites) {
+		brick.starSprites [0].sortingOrder = 1;
+		brick.starSprites [1].sortingOrder = 4;
+		brick.starSprites [2].sortingOrder = 2;
+		foreach (SpriteRenderer s in brick.starSprites) {
 			s.sortingLayerName = "Live Stars";
 			s.sortingOrder += 5 * zIndex;
 		}

@@ -188,10 +188,10 @@ public class MoonController : MonoBehaviour
     }
 
     /// <summary>
-    /// goToOptions chooses what follows: 0 opens options and 1 returns to main. Any other value,
+    /// next chooses what follows: 0 opens options and 1 returns to main. Any other value,
     /// such as 2 when entering the game, leaves the moon parked below.
     /// </summary>
-    IEnumerator<float> DisappearMain(int goToOptions)
+    IEnumerator<float> DisappearMain(int next)
     {
         while(true)
         {
@@ -228,11 +228,11 @@ public class MoonController : MonoBehaviour
             yield return 0f;
         }
 
-        if(goToOptions == 0)
+        if(next == 0)
         {
             Timing.RunCoroutine(AppearOptions(), "j");
         }
-        else if(goToOptions == 1)
+        else if(next == 1)
         {
             Timing.RunCoroutine(AppearMain(), "j");
         }

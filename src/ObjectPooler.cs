@@ -42,7 +42,7 @@ public class ObjectPooler : MonoBehaviour
 
     private GameObject CreatePooledObject(GameObject item)
     {
-        GameObject obj = (GameObject)Instantiate(item);
+        GameObject obj = Instantiate(item);
         obj.SetActive(false);
         pooledObjects.Add(obj);
         return obj;

@@ -11,7 +11,7 @@ public class ScorePopUpAnimation : MonoBehaviour {
 	private bool isScaling = true;
 
 	private float currAlpha = 1;
-	private Color trans = new Color(.98f,.91f,1,0);
+	private Color transparent = new Color(.98f,.91f,1,0);
 	public float alphaRate;
 	public TextMesh myTextMesh;
 
@@ -26,10 +26,10 @@ public class ScorePopUpAnimation : MonoBehaviour {
 		isScaling = true;
 		currAlpha = 1;
 		currScale = 0;
-		Timing.RunCoroutine (RunTimes ());
+		Timing.RunCoroutine (PopUp ());
 	}
 
-	IEnumerator<float> RunTimes() {
+	IEnumerator<float> PopUp() {
 
 		while (true) {
 			if (isScaling) {
@@ -48,12 +48,12 @@ public class ScorePopUpAnimation : MonoBehaviour {
 				// After growing, it fades at alphaRate per second from 0.9 alpha and drifts up 1
 				// unit per second, then hides itself.
 				if (currAlpha < 0) {
-					myTextMesh.color = trans;
+					myTextMesh.color = transparent;
 					break;
 				}
 				myTextMesh.color = new Color (.98f, .91f, 1, currAlpha*.9f);
 				currAlpha = currAlpha - (Time.deltaTime * alphaRate);
-				myTrans.position = new Vector3 (myTrans.position.x, myTrans.position.y + ( Time.deltaTime * 1), 0);
+				myTrans.position = new Vector3 (myTrans.position.x, myTrans.position.y + Time.deltaTime, 0);
 			}
 			yield return 0f;
 		}
