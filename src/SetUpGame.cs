@@ -35,13 +35,13 @@ public class SetUpGame : MonoBehaviour
         // orthographicSize * aspect is half the visible width in world units, so each wall sits
         // 0.5 beyond the screen edge. For example, size 5 and aspect 0.5625 put the walls at x =
         // ±3.3125.
-        Vector2 rightCollider = new Vector2(paddle.mainCam.orthographicSize * paddle.mainCam.aspect + 0.5f, 0);
-        Vector2 leftCollider = new Vector2(-rightCollider.x, 0);
-        leftWallCollider.position = leftCollider;
+        Vector2 rightWallPos = new Vector2(paddle.mainCam.orthographicSize * paddle.mainCam.aspect + 0.5f, 0);
+        Vector2 leftWallPos = new Vector2(-rightWallPos.x, 0);
+        leftWallCollider.position = leftWallPos;
         // The left and right offsets mirror each other, pushing each box further from the centre
         // than its transform.
         leftWallCollider.GetComponent<BoxCollider2D>().offset = new Vector2(-29.5f, 0);
-        rightWallCollider.position = rightCollider;
+        rightWallCollider.position = rightWallPos;
         rightWallCollider.GetComponent<BoxCollider2D>().offset = new Vector2(29.5f, 0);
     }
 
@@ -122,7 +122,7 @@ public class SetUpGame : MonoBehaviour
     }
     IEnumerator<float> PlayTutorial()
     {
-        float yRot = 0;
+        float tilt = 0;
         paddleTutorial.rotation = Quaternion.identity;
         paddleTutorial.localPosition = paddleOrigin;
         handTutorial.position = handOrigin;
@@ -198,8 +198,8 @@ public class SetUpGame : MonoBehaviour
                 handTutorial.position = tempVec;
                 // The tilt grows with x, 10 degrees per unit. For example, x = -1.5 gives 15
                 // degrees.
-                yRot = -(paddleTutorial.localPosition.x / 9) * 90;
-                paddleTutorial.rotation = Quaternion.Euler(0, 0, yRot);
+                tilt = -(paddleTutorial.localPosition.x / 9) * 90;
+                paddleTutorial.rotation = Quaternion.Euler(0, 0, tilt);
                 if (paddleTutorial.position.x < -1.42f)
                 {
                     paddleTutorial.position = paddleGoal1;
@@ -209,8 +209,8 @@ public class SetUpGame : MonoBehaviour
                     tempVec.x += 0.5f;
                     tempVec.y = -4.75f;
                     handTutorial.position = tempVec;
-                    yRot = -(paddleTutorial.localPosition.x / 9) * 90;
-                    paddleTutorial.rotation = Quaternion.Euler(0, 0, yRot);
+                    tilt = -(paddleTutorial.localPosition.x / 9) * 90;
+                    paddleTutorial.rotation = Quaternion.Euler(0, 0, tilt);
                     break;
                 }
                 else
@@ -248,8 +248,8 @@ public class SetUpGame : MonoBehaviour
                 tempVec.x += 0.5f;
                 tempVec.y = -4.75f;
                 handTutorial.position = tempVec;
-                yRot = -(paddleTutorial.localPosition.x / 9) * 90;
-                paddleTutorial.rotation = Quaternion.Euler(0, 0, yRot);
+                tilt = -(paddleTutorial.localPosition.x / 9) * 90;
+                paddleTutorial.rotation = Quaternion.Euler(0, 0, tilt);
                 // This leg crosses from the left, so it stops once x rises past -0.08.
                 if (paddleTutorial.position.x > -0.08f)
                 {
@@ -260,8 +260,8 @@ public class SetUpGame : MonoBehaviour
                     tempVec.x += 0.5f;
                     tempVec.y = -4.75f;
                     handTutorial.position = tempVec;
-                    yRot = -(paddleTutorial.localPosition.x / 9) * 90;
-                    paddleTutorial.rotation = Quaternion.Euler(0, 0, yRot);
+                    tilt = -(paddleTutorial.localPosition.x / 9) * 90;
+                    paddleTutorial.rotation = Quaternion.Euler(0, 0, tilt);
                     break;
                 }
                 else
@@ -296,8 +296,8 @@ public class SetUpGame : MonoBehaviour
                 tempVec.x += 0.5f;
                 tempVec.y = -4.75f;
                 handTutorial.position = tempVec;
-                yRot = -(paddleTutorial.localPosition.x / 9) * 90;
-                paddleTutorial.rotation = Quaternion.Euler(0, 0, yRot);
+                tilt = -(paddleTutorial.localPosition.x / 9) * 90;
+                paddleTutorial.rotation = Quaternion.Euler(0, 0, tilt);
                 // The threshold is 1.92, set just short of the goal's x of 2.
                 if (paddleTutorial.position.x > 1.92f)
                 {
@@ -308,8 +308,8 @@ public class SetUpGame : MonoBehaviour
                     tempVec.x += 0.5f;
                     tempVec.y = -4.75f;
                     handTutorial.position = tempVec;
-                    yRot = -(paddleTutorial.localPosition.x / 9) * 90;
-                    paddleTutorial.rotation = Quaternion.Euler(0, 0, yRot);
+                    tilt = -(paddleTutorial.localPosition.x / 9) * 90;
+                    paddleTutorial.rotation = Quaternion.Euler(0, 0, tilt);
                     break;
                 }
                 else
@@ -346,8 +346,8 @@ public class SetUpGame : MonoBehaviour
                 tempVec.x += 0.5f;
                 tempVec.y = -4.75f;
                 handTutorial.position = tempVec;
-                yRot = -(paddleTutorial.localPosition.x / 9) * 90;
-                paddleTutorial.rotation = Quaternion.Euler(0, 0, yRot);
+                tilt = -(paddleTutorial.localPosition.x / 9) * 90;
+                paddleTutorial.rotation = Quaternion.Euler(0, 0, tilt);
                 // This leg crosses from the right, so it stops once x falls below 0.08.
                 if (paddleTutorial.position.x < 0.08f)
                 {
@@ -358,8 +358,8 @@ public class SetUpGame : MonoBehaviour
                     tempVec.x += 0.5f;
                     tempVec.y = -4.75f;
                     handTutorial.position = tempVec;
-                    yRot = -(paddleTutorial.localPosition.x / 9) * 90;
-                    paddleTutorial.rotation = Quaternion.Euler(0, 0, yRot);
+                    tilt = -(paddleTutorial.localPosition.x / 9) * 90;
+                    paddleTutorial.rotation = Quaternion.Euler(0, 0, tilt);
                     break;
                 }
                 else
